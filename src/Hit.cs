@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Cause of a hit: an enemy, or leaving the bounds.
+/// </summary>
+public enum HitSource
+{
+	Enemy,
+	OutOfBounds
+}
+
+
+public enum AxisType
+{
+	Axis,
+	NoAxis
+}

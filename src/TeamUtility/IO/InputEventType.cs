@@ -1,0 +1,12 @@
+namespace TeamUtility.IO
+{
+	/// <summary>
+	/// What an input event watches: an axis, button or key.
+	/// </summary>
+	public enum InputEventType
+	{
+		Axis,
+		Button,
+		Key
+	}
+}
