@@ -12,6 +12,6 @@ public enum HitSource
 
 public enum AxisType
 {
-	Axis,
+	BothWays,
 	NoAxis
 }
