@@ -27,6 +27,7 @@ namespace UnityEngine
         public static void Reset(string dataPath)
         {
             DataPath = dataPath;
+            foreach (var go in objects.ToList()) DestroyNow(go);
             objects.Clear(); destroyQueue.Clear(); dormant.Clear();
             SceneManager.Reset();
             Time.Reset();
