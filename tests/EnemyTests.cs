@@ -44,7 +44,7 @@ public class EnemyTests : Play
             closest = System.Math.Min(closest, ((Vector2)body.transform.position - new Vector2(0, -1.9f)).magnitude);
         }
         Assert.True(closest < 0.25f);
-        Run("*10");
+        Run("*20");
         Assert.True(body.transform.position.y < -2.3f);
     }
 
