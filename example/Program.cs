@@ -105,6 +105,7 @@ public static class Host
         if (go.GetComponent<Text>() != null) state.Add("\"" + go.GetComponent<Text>().text + "\"");
         var sprite = go.GetComponent<SpriteRenderer>();
         if (sprite != null && sprite.sprite != null) state.Add("sprite " + sprite.sprite.name + (sprite.flipX ? " flipped" : ""));
+        if (t.localScale.x < 0) state.Add("mirrored");
         if (go.GetComponent<Image>() != null && go.GetComponent<Image>().sprite != null) state.Add("image " + go.GetComponent<Image>().sprite.name);
         var animator = go.GetComponent<Animator>();
         if (animator != null && animator.Triggers.Count > 0) state.Add("triggers " + string.Join(" ", animator.Triggers));

@@ -203,5 +203,8 @@ public class EnemyTests : Play
         Assert.All(All("Cloud(Clone)"), c => Assert.InRange(c.transform.position.y, 6, 10));
         Assert.Equal(4, All("Cloud(Clone)").Count);
         Assert.True(Get<AudioSource>("Music").isPlaying);
+        Random.InitState(1);
+        Run("*1000");
+        Assert.Contains(All("Cloud(Clone)"), c => c.transform.localScale.x < 0);
     }
 }
