@@ -5,8 +5,6 @@ using Xunit;
 
 public class EnemyTests : Play
 {
-    static Player One { get { return Get<Player>("Test Tank One"); } }
-    static Player Two { get { return Get<Player>("Test Tank Two"); } }
 
     /// <summary>The Shifter, one hit from death, placed over tank one.</summary>
     static ShifterEnemy ShifterOverTankOne(float y)

@@ -6,8 +6,6 @@ using Xunit;
 
 public class MatchTests : Play
 {
-    static Player One { get { return Get<Player>("Test Tank One"); } }
-    static Player Two { get { return Get<Player>("Test Tank Two"); } }
     static FixedJoint2D OneJoint { get { return Get<FixedJoint2D>("Plank"); } }
 
     [Fact]

@@ -30,6 +30,9 @@ public abstract class Play : IDisposable
         Run("*50");
     }
 
+    protected static Player One { get { return Get<Player>("Test Tank One"); } }
+    protected static Player Two { get { return Get<Player>("Test Tank Two"); } }
+
     protected static void Run(params string[] lines)
     {
         foreach (string line in lines) Host.Execute(line);

@@ -107,7 +107,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name) { layer = src.layer, tag = src.tag, activeSelf_ = src.activeSelf_ };
+            var go = new GameObject(src.name) { layer = src.layer, activeSelf_ = src.activeSelf_ };
             if (src.transform is RectTransform) go.AddComponent<RectTransform>();
             go.transform.CopyFrom(src.transform);
             map[src] = go;

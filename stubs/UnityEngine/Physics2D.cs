@@ -12,7 +12,7 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public bool isKinematic;
-        public float mass = 1, inertia = 1, gravityScale = 1, angularDrag = 0.05f;
+        public float mass = 1, inertia = 1, angularDrag = 0.05f;
         internal Vector2 force;
         internal float torque;
 
@@ -36,7 +36,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         internal virtual Vector2[] Corners() { return new Vector2[0]; }
 
         internal Rigidbody2D attachedRigidbody
@@ -59,7 +58,7 @@ namespace UnityEngine
         {
             Vector2 h = size / 2;
             return new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }
-                .Select(c => (Vector2)transform.TransformPoint(offset + c)).ToArray();
+                .Select(c => (Vector2)transform.TransformPoint(c)).ToArray();
         }
     }
 
@@ -140,7 +139,7 @@ namespace UnityEngine
                     b.position += pivot - (Vector2)b.transform.TransformPoint(hinge.anchor);
                     continue;
                 }
-                b.velocity += (force / b.mass + gravity * b.gravityScale) * dt;
+                b.velocity += (force / b.mass + gravity) * dt;
                 b.angularVelocity += torque / b.inertia * Mathf.Rad2Deg * dt;
                 b.angularVelocity /= 1 + b.angularDrag * dt;
                 b.position += b.velocity * dt;

@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
         public Transform root { get { return _parent == null ? this : _parent.root; } }
-        public int childCount { get { return children.Count; } }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }

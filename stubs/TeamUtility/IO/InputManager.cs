@@ -10,7 +10,7 @@ namespace TeamUtility.IO
 		/// <summary>
 		/// The PlayerPrefs key that holds the saved configurations.
 		/// </summary>
-		public const string SAVED_CONFIG_KEY = "input_manager_config";
+		private const string SAVED_CONFIG_KEY = "input_manager_config";
 
 		public static InputManager Instance { get; private set; }
 
