@@ -40,6 +40,7 @@ public class MusicManager : MonoBehaviour {
 
         Source.Stop();
         Source.clip = Songs[cur_song].Clip;
+        Source.volume = Songs[cur_song].Volume;
         Source.Play();
     }
 }

@@ -104,7 +104,7 @@ public class Plank : MonoBehaviour {
             p.player.attached = false;
            
             //explode player
-            ExplosionForce(p.player.GetComponent<Rigidbody2D>(), ExplosionPoint - Vector2.up * 2, _DeathExplosionRadius, _DeathExplosionForce, ForceMode2D.Force);
+            ExplosionForce(p.player.GetComponent<Rigidbody2D>(), ExplosionPoint + (Vector2)transform.TransformPoint(-Vector2.up * 2), _DeathExplosionRadius, _DeathExplosionForce, ForceMode2D.Force);
         }
     }
 
@@ -329,7 +329,7 @@ public class Plank : MonoBehaviour {
 
         //dot product is project (linediff - left) onto dir (so where on the plank he is)
         //0 = left, 1 = right
-        float dist = Vector2.Dot(dir, linediff);
+        float dist = Vector2.Dot(dir, linediff) / (right - left).magnitude;
 
         //want left -0.5 to right +0.5
         ApplyPlankImpulse((dist - 0.5f) * PlankWidth, magnitude);

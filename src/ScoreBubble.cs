@@ -57,7 +57,7 @@ public class ScoreBubble : MonoBehaviour
 		{
             float amount = (timeSinceStart - FloatTime) / TravelTime;
             // Scale reads the curve mirrored, while position reads it forward.
-            transform.localScale = Vector3.one * VelocityCurve.Evaluate(1 - amount);
+            transform.localScale = Vector3.one * VelocityCurve.Evaluate(1 - amount) * Scale;
 			// The flight starts from the last position reached while floating.
 			transform.position = Vector3.Lerp(lastFloatPos, Destination, VelocityCurve.Evaluate(amount));
         }

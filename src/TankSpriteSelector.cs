@@ -99,14 +99,12 @@ public class TankSpriteSelector : MonoBehaviour
                 UsedInput = false;
             }
 
-            // Confirm and cancel in the same frame leave the selector disabled, as cancel is
-            // checked second.
+            // Confirm and cancel in the same frame confirm, as cancel is checked only without confirm.
             if (confirm)
             {
                 Confirm();
             }
-
-            if (cancel)
+            else if (cancel)
             {
                 Deactivate();
             }

@@ -136,6 +136,19 @@ public class EnemyTests : Play
     }
 
     [Fact]
+    public void ABrokenPlankAwayFromTheOriginPushesTheTanksFromBelowIt()
+    {
+        StartMatch("Shifter");
+        Find("Plank").transform.position = new Vector3(5, -2, 0);
+        var shifter = Get<ShifterEnemy>("Shifter");
+        shifter.transform.position = new Vector3(5, -2.2f, 0);
+        shifter.targetx = 5;
+        Run("", "");
+        Assert.True(One.Body.velocity.x < 0);
+        Assert.True(Two.Body.velocity.x > 0);
+    }
+
+    [Fact]
     public void ALostTankDriftsAsABubbleUntilATeammateShootsIt()
     {
         StartMatch();

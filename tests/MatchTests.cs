@@ -57,6 +57,18 @@ public class MatchTests : Play
     }
 
     [Fact]
+    public void ATankLandingAtThePlanksCentreLeavesItLevel()
+    {
+        Start("Game");
+        foreach (string name in new[] { "Spider", "Swinging Spider", "Shifter", "Side Diver", "Laser Boss", "Powerup", "Test Tank Two" })
+            Object.Destroy(Find(name));
+        One.transform.position = new Vector3(0, 1, 0);
+        Run("*50");
+        Assert.True(One.attached);
+        Assert.Equal(0f, Get<Rigidbody2D>("Plank").angularVelocity);
+    }
+
+    [Fact]
     public void ControlsInvertWhileThePlankIsUpsideDown()
     {
         StartMatch();

@@ -42,6 +42,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
+        public float volume = 1;
         public bool isPlaying { get; private set; }
         /// <summary>Host: clips played at a point since the host last cleared this.</summary>
         public static List<AudioClip> PlayedAtPoint = new List<AudioClip>();
