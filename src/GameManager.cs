@@ -104,7 +104,7 @@ public class GameManager : MonoBehaviour {
             for (int i = 0; i < 4; ++i) {
                 if (pm.GetSpriteIDForPlayer(i) != -1) {
                     Transform g = Instantiate(PlayerPrefab,
-                        SpawnPoints[i].position, Quaternion.identity) as Transform;
+                        SpawnPoints[i].position, Quaternion.identity);
 
                     SpriteRenderer spriteRend = g.GetComponent<SpriteRenderer>();
                     spriteRend.sprite = pm.GetSpriteForPlayer(i);

@@ -88,11 +88,11 @@ public class OptionsManager : MonoBehaviour
 
             if (a.type == InputType.Button)
             {
-                axisControls = Instantiate(ButtonPrefab, Vector3.zero, Quaternion.identity) as Transform;
+                axisControls = Instantiate(ButtonPrefab, Vector3.zero, Quaternion.identity);
             }
             else
             {
-                axisControls = Instantiate(AxisPrefab, Vector3.zero, Quaternion.identity) as Transform;
+                axisControls = Instantiate(AxisPrefab, Vector3.zero, Quaternion.identity);
             }
 
             ControlRebind controller = axisControls.GetComponent<ControlRebind>();

@@ -75,7 +75,7 @@ public class Plank : MonoBehaviour {
         {
             Vector2 hingeWorldPosition = transform.TransformPoint(Hinge.anchor);
 
-            GameObject gibsObj = Instantiate(_PlankGibs, hingeWorldPosition, transform.rotation) as GameObject;
+            GameObject gibsObj = Instantiate(_PlankGibs, hingeWorldPosition, transform.rotation);
             gibsObj.transform.rotation = Quaternion.Euler(new Vector3(0, 180, -transform.rotation.eulerAngles.z));
             foreach (Transform gib in gibsObj.transform)
             {

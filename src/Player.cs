@@ -150,7 +150,7 @@ public class Player : MonoBehaviour
         deathVelocity = initDeathVelocity;
         transform.position = deathPosition;
         // The bubble is parented to the tank, so it follows the floating tank.
-        attachedBubble = (GameObject)Instantiate(BubbleImage, transform);
+        attachedBubble = Instantiate(BubbleImage, transform);
         attachedBubble.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 1);
         //camera shakes on death
         shake.activate(0.5f, 0.5f);
@@ -178,20 +178,20 @@ public class Player : MonoBehaviour
     /// and the muzzle effect scale with the tank.
     /// </summary>
     private void Fire() {
-        GameObject go = (GameObject)Instantiate(_BulletObject, 
+        GameObject go = Instantiate(_BulletObject, 
             new Vector3(transform.position.x, transform.position.y, 0f), transform.rotation);
         go.transform.localScale = new Vector3(scale, scale, scale);
         if (tripleShot > 0) {
-            go = (GameObject)Instantiate(_BulletObject,
+            go = Instantiate(_BulletObject,
                 new Vector3(transform.position.x, transform.position.y, 0f),
                 transform.rotation * Quaternion.Euler(Vector3.forward * 35));
             go.transform.localScale = new Vector3(scale, scale, scale);
-            go = (GameObject)Instantiate(_BulletObject,
+            go = Instantiate(_BulletObject,
                 new Vector3(transform.position.x, transform.position.y, 0f), 
                 transform.rotation * Quaternion.Euler(Vector3.forward * -35));
             go.transform.localScale = new Vector3(scale, scale, scale);
         }
-        GameObject firefx = (Instantiate(_ShootFX, TopOfTank.transform.position, transform.rotation) as GameObject);
+        GameObject firefx = Instantiate(_ShootFX, TopOfTank.transform.position, transform.rotation);
         firefx.transform.parent = this.transform;
         firefx.transform.localScale = new Vector3(scale, scale, scale);
         // The integer Range excludes 3, so this picks index 0 to 2; fireAudio needs at least three
@@ -393,7 +393,7 @@ public class Player : MonoBehaviour
 					jumpSound.Play();
 					// The jet effect spawns at the bottom edge of the sprite, so a SpriteRenderer
 					// with a sprite is required.
-					GameObject firefx = (Instantiate(_JumpFireFX, transform.TransformPoint(-Vector3.up * GetComponent<SpriteRenderer>().sprite.bounds.size.y / 2), transform.rotation) as GameObject);
+					GameObject firefx = Instantiate(_JumpFireFX, transform.TransformPoint(-Vector3.up * GetComponent<SpriteRenderer>().sprite.bounds.size.y / 2), transform.rotation);
                     firefx.transform.parent = this.transform;
                     firefx.transform.localScale = new Vector3(scale, scale, scale);
 				}

@@ -45,7 +45,7 @@ public class ScoreVisuals : MonoBehaviour
     {
         float change = score - WantedScore;
         Vector3 start = position + (Random.Range(-20,20) * -Vector3.up + Random.Range(-20,20)*Vector3.right);
-        GameObject scoreBubble = Instantiate(ScoreBubblePrefab, start , Quaternion.identity) as GameObject;
+        GameObject scoreBubble = Instantiate(ScoreBubblePrefab, start , Quaternion.identity);
         ScoreBubble bubbleScript = scoreBubble.GetComponent<ScoreBubble>();
         bubbleScript.Destination = this.transform.position + new Vector3(200, 50, 0);
         bubbleScript.Scale = Random.Range(0.8f, 1.2f);

@@ -27,7 +27,7 @@ public class SpawnPrefabsInArea : MonoBehaviour
                 position.y += Random.Range(-height, height);
                 var rotation = transform.localRotation;
 
-                var go = (GameObject)Instantiate(prefab, position, rotation);
+                var go = Instantiate(prefab, position, rotation);
                 go.transform.SetParent(transform.parent);
             }
         }

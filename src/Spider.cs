@@ -13,7 +13,7 @@ public class Spider : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
     {
-        myWeb = (GameObject)Instantiate(web, transform.position, transform.rotation);
+        myWeb = Instantiate(web, transform.position, transform.rotation);
         myWeb.transform.position = new Vector3(myWeb.transform.position.x, myWeb.transform.position.y, 1);
         myWeb.transform.localScale = new Vector3(0, 0, 0);
         startTime = Time.time;

@@ -13,7 +13,7 @@ public class SwingingSpider : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        myWeb = (GameObject)Instantiate(web, 
+        myWeb = Instantiate(web, 
             new Vector3(transform.position.x,transform.position.y,1), transform.rotation);
         myWeb.transform.localScale = new Vector3(0, 0, 0);
         posY = transform.position.y;

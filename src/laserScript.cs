@@ -100,7 +100,7 @@ public class laserScript : MonoBehaviour
                 else if (!fired)
                 {
                     gameObject.GetComponent<Animator>().SetTrigger("Shoot");
-                    GameObject b = (GameObject)Instantiate(lazer, transform.position, transform.rotation);
+                    GameObject b = Instantiate(lazer, transform.position, transform.rotation);
                     // The laser ends 0.25 s before the boss is destroyed; the shake lasts just as
                     // long.
                     b.GetComponent<lazerFireScript>().lazerLifespan = lifespan-0.25f;
