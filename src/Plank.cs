@@ -84,7 +84,7 @@ public class Plank : MonoBehaviour {
                 Rigidbody2D rbody = gib.GetComponent<Rigidbody2D>();
                 if (rbody != null)
                 {
-                    // ExplosionPoint is never set in the shown code, so gibs and players are
+                    // ExplosionPoint is never set, so gibs and players are
                     // pushed from points derived from the plank transform.
                     ExplosionForce(rbody, ExplosionPoint + (Vector2)transform.TransformPoint(-Vector2.up * 2), _DeathExplosionRadius, _DeathExplosionForce, ForceMode2D.Force);
                 }
@@ -112,10 +112,10 @@ public class Plank : MonoBehaviour {
     void ExplosionForce(Rigidbody2D body, Vector2 point, float radius, float force, ForceMode2D mode) {
         // Divides by the distance; a body exactly at the point gives NaN. Force falls linearly to
         // zero at the radius, e.g. radius 3 at distance 1.5 gives half force.
-        Vector2 dist = body.position - point;
-        float magnitude = dist.magnitude;
-        dist /= magnitude;
-        body.AddForce(Mathf.Clamp01((radius - magnitude) / radius) * force * dist, mode);
+        Vector2 dir = body.position - point;
+        float magnitude = dir.magnitude;
+        dir /= magnitude;
+        body.AddForce(Mathf.Clamp01((radius - magnitude) / radius) * force * dir, mode);
     }
 
     public bool MovePlayer(Player p, float dist) {
@@ -178,8 +178,6 @@ public class Plank : MonoBehaviour {
     }
 
     public void FlipPlayer(Player plr) {
-        BoxCollider2D col = plr.GetComponent<BoxCollider2D>();
-
         foreach (var x in players) {
             if (x.player != plr) continue;
 
@@ -241,7 +239,6 @@ public class Plank : MonoBehaviour {
             x.joint.enabled = true;
 
             //get direction from player to plank
-            Vector2 back = transform.right;
             Vector2 up = transform.up;
             Vector2 snappedPos = GetPlankSnapPoint(plr, out x.flipped);
 
@@ -277,22 +274,21 @@ public class Plank : MonoBehaviour {
     }
 
     Vector3 GetPlankSnapPoint(Player plr, out bool flipped) {
-        Vector2 back = transform.right;
+        Vector2 along = transform.right;
         Vector2 up = transform.up;
 
-        Vector2 top = new Vector2(transform.position.x, transform.position.y);
+        Vector2 centre = new Vector2(transform.position.x, transform.position.y);
         Vector2 player = new Vector2(plr.transform.position.x, plr.transform.position.y);
         // Treats the plank as a segment two units long around its centre along its right axis,
         // regardless of the real collider width.
-        Vector2 left = top - back, right = top + back;
+        Vector2 left = centre - along, right = centre + along;
 
         //find closest point on plank
         Vector2 snappedPos = ClosestPointOnLine(left, right, player);
 
         flipped = Vector2.Dot(plr.transform.position - (Vector3)snappedPos, up) < 0;
         // Below the plank the player sits at only 15% of the plank thickness from the centre line.
-        Vector2 playerPos = snappedPos + up * (Collider.size.y + 0.01f) * (flipped ? .15f : 1);
-        return playerPos;
+        return snappedPos + up * (Collider.size.y + 0.01f) * (flipped ? .15f : 1);
     }
 
     void PlayLandFX(Player plr) {
@@ -317,13 +313,12 @@ public class Plank : MonoBehaviour {
     float LastLandTime = -9999;
     public void ApplyPlankImpulse(Vector2 position, float magnitude)
     {
-        Vector2 back = transform.right;
+        Vector2 along = transform.right;
 
-        Vector2 top = new Vector2(transform.position.x, transform.position.y);
-        Vector2 player = position;
-        Vector2 left = top - back, right = top + back;
+        Vector2 centre = new Vector2(transform.position.x, transform.position.y);
+        Vector2 left = centre - along, right = centre + along;
 
-        Vector2 linediff = player - left;
+        Vector2 linediff = position - left;
 
         Vector2 dir = (right - left).normalized;
 
