@@ -17,10 +17,9 @@ public class Confetti : MonoBehaviour {
     {
         float screenAspect = (float)Screen.width / (float)Screen.height;
         float cameraHeight = camera.orthographicSize * 2;
-        Bounds bounds = new Bounds(
+        return new Bounds(
             camera.transform.position,
             new Vector3(cameraHeight * screenAspect, cameraHeight, 0));
-        return bounds;
     }
     // Use this for initialization
     void Start () {

@@ -89,7 +89,7 @@ public class PlayerSelectManager : MonoBehaviour
     void Awake()
     {
         SpritesForPlayers = new int[4];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < SpritesForPlayers.Length; i++)
         {
             SpritesForPlayers[i] = -1;
         }

@@ -28,7 +28,7 @@ public class Spider : MonoBehaviour {
 		float time = Time.time-startTime;
 		
 		float[] yy = new float[4] {0, -12, 10, -20};
-		for (int i=0; i<4; i++) {
+		for (int i=0; i<yy.Length; i++) {
 			yy [i] += posY;
 		}
 
